@@ -42,13 +42,15 @@ namespace KNmParesBD
         {
         }
         /// <summary>
-        /// Stores both values so InicializaServer can rebuild the same channel later. Replacing com
-        /// here does not close the previous channel.
+        /// Stores both values so InicializaServer can rebuild the same channel later. The previous
+        /// channel is aborted before com is replaced, as it may be faulted.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ServiceWrapper<IKNmParesWCF>(valueA, valueB).Channel;
         }
         /// <summary>

@@ -15,6 +15,8 @@ namespace KactusDiscovery
             var factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
                 new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name));
             g_channel = factory.CreateChannel();
+            // The factory lives as long as its channel: closing or aborting the channel releases it.
+            ((ICommunicationObject)g_channel).Closed += (sender, e) => factory.Abort();
         }
 
         public T Channel

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
@@ -67,6 +69,12 @@ namespace KNmParesBD.Tests
             Assert.Equal("ana", datos[0]);
             Assert.False(string.IsNullOrEmpty(datos[1] as string));
             Assert.Equal("", txtError);
+
+            // Set_Appserver again releases the channel that it replaces.
+            pares.Set_Appserver("localhost", g_puerto.ToString());
+            Assert.Equal(0, pares.ProgramLogin(new object[] { "ana", "clave" }, out dataOut, out txtError));
+            Assert.Equal(1, IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+                .Count(c => c.RemoteEndPoint.Port == g_puerto && c.State == TcpState.Established));
 
             Assert.Equal(1, Conectar().ProgramLogin(new object[] { "ana", "" }, out dataOut, out txtError));
             Assert.Equal("Falta la clave", txtError);
