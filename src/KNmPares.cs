@@ -33,7 +33,7 @@ namespace KNmParesBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
@@ -45,13 +45,13 @@ namespace KNmParesBD
         /// Stores both values so InicializaServer can rebuild the same channel later. The previous
         /// channel is aborted before com is replaced, as it may be faulted.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string servidor, string puerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = servidor;
+            g_puerto = puerto;
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new ServiceWrapper<IKNmParesWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKNmParesWCF>(servidor, puerto).Channel;
         }
         /// <summary>
         /// Last login input, kept so InicializaServer can log in again with the same data.
@@ -59,8 +59,8 @@ namespace KNmParesBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_puerto;
         /// <summary>
         /// A null result becomes DBNull so the COM caller gets a null variant rather than an empty
         /// one.
@@ -659,7 +659,7 @@ namespace KNmParesBD
     public interface IKNmPares
     {
 
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string servidor, string puerto);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
