@@ -107,10 +107,7 @@ namespace KNmParesBD
             }
             catch (Exception ex)
             {
-                string X;
-                X = ex.GetType().FullName + ex.Message;
-
-                throw new COMException(X);
+                throw new COMException(ex.GetType().FullName + ex.Message);
             }
 
         }
@@ -175,9 +172,7 @@ namespace KNmParesBD
             }
             catch (Exception ex)
             {
-                string X;
-                X = ex.GetType().FullName + ex.Message;
-                throw new COMException(X);
+                throw new COMException(ex.GetType().FullName + ex.Message);
             }
         }
         public object AS_DataRequest(string ProviderName, Object Data)
@@ -218,9 +213,7 @@ namespace KNmParesBD
             }
             catch (Exception ex)
             {
-                string X;
-                X = ex.GetType().FullName + ex.Message;
-                throw new COMException(X);
+                throw new COMException(ex.GetType().FullName + ex.Message);
             }
 
         }
@@ -248,9 +241,7 @@ namespace KNmParesBD
             }
             catch (Exception ex)
             {
-                string X;
-                X = ex.GetType().FullName + ex.Message;
-                throw new COMException(X);
+                throw new COMException(ex.GetType().FullName + ex.Message);
             }
         }
         public object AS_GetParams(string ProviderName, ref Object OwnerData)
@@ -276,9 +267,7 @@ namespace KNmParesBD
             }
             catch (Exception ex)
             {
-                string X;
-                X = ex.GetType().FullName + ex.Message;
-                throw new COMException(X);
+                throw new COMException(ex.GetType().FullName + ex.Message);
             }
         }
         public object AS_RowRequest(string ProviderName, Object Row, int RequestType, ref Object OwnerData)
@@ -304,9 +293,7 @@ namespace KNmParesBD
             }
             catch (Exception ex)
             {
-                string X;
-                X = ex.GetType().FullName + ex.Message;
-                throw new COMException(X);
+                throw new COMException(ex.GetType().FullName + ex.Message);
             }
         }
 
@@ -335,9 +322,7 @@ namespace KNmParesBD
             }
             catch (Exception ex)
             {
-                string X;
-                X = ex.GetType().FullName + ex.Message;
-                throw new COMException(X);
+                throw new COMException(ex.GetType().FullName + ex.Message);
             }
         }
     /// <summary>
@@ -430,9 +415,7 @@ namespace KNmParesBD
         }
         catch (Exception ex)
         {
-            string X;
-            X = ex.GetType().FullName + ex.Message;
-            throw new COMException(X);
+            throw new COMException(ex.GetType().FullName + ex.Message);
         }
     }
     public DateTime BuscarFechaServidor()
@@ -459,9 +442,7 @@ namespace KNmParesBD
         }
         catch (Exception ex)
         {
-            string X;
-            X = ex.GetType().FullName + "  " + ex.Message;
-            throw new COMException(X);
+            throw new COMException(ex.GetType().FullName + "  " + ex.Message);
         }
     }
     public void ActualizarSalidas(string pStCodProg)
@@ -487,9 +468,7 @@ namespace KNmParesBD
         }
         catch (Exception ex)
         {
-            string X;
-            X = ex.GetType().FullName + "  " + ex.Message;
-            throw new COMException(X);
+            throw new COMException(ex.GetType().FullName + "  " + ex.Message);
         }
     }
     public void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT)
@@ -521,9 +500,7 @@ namespace KNmParesBD
         }
         catch (Exception ex)
         {
-            string X;
-            X = ex.GetType().FullName + "  " + ex.Message;
-            throw new COMException(X);
+            throw new COMException(ex.GetType().FullName + "  " + ex.Message);
         }
     }
     public int GenerarRMT(object pDataIN)
@@ -553,9 +530,7 @@ namespace KNmParesBD
         }
         catch (Exception ex)
         {
-            string X;
-            X = ex.GetType().FullName + "  " + ex.Message;
-            throw new COMException(X);
+            throw new COMException(ex.GetType().FullName + "  " + ex.Message);
         }
     }
     public void AsignaEmpresa(object pDataIN)
@@ -580,10 +555,7 @@ namespace KNmParesBD
         }
         catch (Exception ex)
         {
-            string X;
-            X = ex.GetType().FullName + "  " + ex.Message;
-
-            throw new COMException(X);
+            throw new COMException(ex.GetType().FullName + "  " + ex.Message);
         }
     }
     public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
@@ -624,9 +596,7 @@ namespace KNmParesBD
         }
         catch (Exception ex)
         {
-            string X;
-            X = ex.GetType().FullName + "  " + ex.Message;
-            throw new COMException(X);
+            throw new COMException(ex.GetType().FullName + "  " + ex.Message);
         }
 
     }
