@@ -123,7 +123,7 @@ namespace KNmParesBD
 
             object[] o;
             // Any non-array value, including a single scalar, is sent as a one-element array.
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 o = (object[])Params;
             }
@@ -337,10 +337,10 @@ namespace KNmParesBD
             // Stored before the call, so a later reconnect replays this input even if this login
             // fails. The value must be an object[] (or null) for the cast below.
             g_data_in = p_data_in;
-            object[] ooo = (object[])p_data_in;
+            object[] pDataIN = (object[])p_data_in;
             object[] pDataOUT;
 
-            int result = com.ProgramLogin(ooo , out pDataOUT, out p_txtError);
+            int result = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError);
 
 
             p_data_out = pDataOUT;
@@ -510,9 +510,7 @@ namespace KNmParesBD
             object[] o = (object[])pDataIN;
           
 
-            int a = com.GenerarRMT(o);
-
-            return a;
+            return com.GenerarRMT(o);
 
         }
         catch (FaultException ex)
